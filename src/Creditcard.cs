@@ -633,9 +633,10 @@ namespace PatternLib
                         if (nCount == 2) break;
                     }
                     // This is only the first digit, whatever the name suggests. Lines starting
-                    // with any digit not listed below are never checked against the table.
+                    // with any digit not listed below are never checked against the table, so the
+                    // list must hold every first digit the table has.
                     strFirstFourNumbers = strFirstEightNumbers.Substring(0, 1);
-                    if (strFirstFourNumbers == "1" || strFirstFourNumbers == "2" || strFirstFourNumbers == "3" || strFirstFourNumbers == "4" || strFirstFourNumbers == "5" || strFirstFourNumbers == "9")
+                    if (strFirstFourNumbers == "1" || strFirstFourNumbers == "2" || strFirstFourNumbers == "3" || strFirstFourNumbers == "4" || strFirstFourNumbers == "5" || strFirstFourNumbers == "6" || strFirstFourNumbers == "9")
                     {
                         for (int i = 0; i < (arrLimit.Length); i = i + 2)
                         {

@@ -15,6 +15,43 @@ namespace PatternLib
         public const string separ2 = ",";
         public const string separ4 = ",,";
 
+        /// <summary>
+        /// Characters FileRead reads at once.
+        /// </summary>
+        public const int FILE_READ_SIZE = 4096;
+
+        /// <summary>
+        /// The tail carried into the next chunk, one short of the 19 characters of a separated card
+        /// number, so a number cut by a chunk boundary is still found whole.
+        /// </summary>
+        public enum FILE_TRANSFER_CHAR
+        {
+            TRANSFER_SIZE = 18
+        }
+
+        /// <summary>
+        /// The kind digit of a request. Each one but FLAG_ALL is the number its scanner writes into
+        /// UserPattern.nPatternFlag.
+        /// </summary>
+        public enum FILE_PATTERN_FLAG
+        {
+            FLAG_ALL = 0,
+            FLAG_JUMIN = 1,
+            FLAG_PASSPORT = 2,
+            FLAG_OTHERJUMIN = 3,
+            FLAG_DRIVE = 4,
+            FLAG_CREDITCARD = 5,
+            FLAG_ACCOUNT = 6
+        }
+
+        public enum RETURN_ERROR
+        {
+            ERROR_NORMAL = 0,
+            ERROR_NOTFILE,
+            ERROR_CONVERT,
+            ERROR_NOSUPPORT
+        }
+
         public const int TEXTFILE = 0x00000000;
 
         /// <summary>

@@ -89,7 +89,7 @@ namespace PatternLib
                             // Weights are 2..9 then 2..5 over the first twelve digits. For
                             // 900101512345 the sum is 133, 133 % 11 = 1 and 11 - 1 = 10, so % 10
                             // gives a check digit of 0.
-                            int nTemp = 11 - ((intArray[0] * 2 + intArray[1] * 3 + intArray[2] * 4 + intArray[3] * 5 + intArray[4] * 6 + intArray[5] * 7
+                            int nTemp = (11 - (intArray[0] * 2 + intArray[1] * 3 + intArray[2] * 4 + intArray[3] * 5 + intArray[4] * 6 + intArray[5] * 7
                                              + intArray[intArray.Length - 7] * 8 + intArray[intArray.Length - 6] * 9 + intArray[intArray.Length - 5] * 2 + intArray[intArray.Length - 4] * 3
                                              + intArray[intArray.Length - 3] * 4 + intArray[intArray.Length - 2] * 5) % 11) % 10;
 
@@ -129,7 +129,7 @@ namespace PatternLib
                         int nSex = intArray[6];
                         if (nSex == 5 || nSex == 6 || nSex == 7 || nSex == 8)
                         {
-                            int nTemp = 11 - ((intArray[0] * 2 + intArray[1] * 3 + intArray[2] * 4 + intArray[3] * 5 + intArray[4] * 6 + intArray[5] * 7 + intArray[6] * 8 
+                            int nTemp = (11 - (intArray[0] * 2 + intArray[1] * 3 + intArray[2] * 4 + intArray[3] * 5 + intArray[4] * 6 + intArray[5] * 7 + intArray[6] * 8 
                                                 + intArray[7] * 9 + intArray[8] * 2 + intArray[9] * 3 + intArray[10] * 4 + intArray[11] * 5) % 11) % 10;
                             if (intArray[12] == nTemp)
                             {

@@ -18,13 +18,13 @@ namespace PatternLib
         public void UserPatternFunc(string strBaseText)
         {
             string strUser = PatternMain.strUser;
+            strUser = strUser.Replace("\\", "\\\\");
             strUser = strUser.Replace("?", "\\?");
            
             strUser = strUser.Replace("{", "\\{");
             strUser = strUser.Replace("}", "\\}");
             strUser = strUser.Replace("[", "\\[");
             strUser = strUser.Replace("]", "\\]");
-            strUser = strUser.Replace("\\", "\\\\");
             strUser = strUser.Replace(".", "\\.");
             strUser = strUser.Replace("|", "\\|");
             strUser = strUser.Replace("^", "\\^");
@@ -35,6 +35,31 @@ namespace PatternLib
             string strCuttingWord="";
 
             strPatternText = strUser;
+
+            string strCriteria = "";
+            // Any other flag value leaves the prefix empty.
+            switch (nPatternFlag)
+            {
+                case 1:
+                    strCriteria = "1";
+                    break;
+                case 2:
+                    strCriteria = "2";
+                    break;
+                case 3:
+                    strCriteria = "3";
+                    break;
+                case 4:
+                    strCriteria = "4";
+                    break;
+                case 5:
+                    strCriteria = "5";
+                    break;
+                case 6:
+                    strCriteria = "6";
+                    break;
+                 
+            }
 
             // Builds the regex one character at a time. A comma ends one pattern, which is tested
             // at once. Any other character, or a quoted three-character group, is added to the
@@ -75,13 +100,13 @@ namespace PatternLib
                     // Anchors force the whole candidate to match, not just a part of it.
                     strRegExp = "^" + strRegExp + "$";
                        
-                    // Hits found before a comma are appended without the type prefix. The Contains
-                    // check stops the same text being added twice.
+                    // Hits found before a comma get the same type prefix. The Contains check stops
+                    // the same text being added twice.
                     if (System.Text.RegularExpressions.Regex.IsMatch(strBaseText, strRegExp)&&
                         !(PatternMain.strmatch.Contains( strBaseText)))
                     {
                         strBaseText.Replace("\n", "");
-                        PatternMain.strmatch = PatternMain.strmatch + strBaseText + "\r\n";
+                        PatternMain.strmatch = PatternMain.strmatch + strCriteria + strBaseText + "\r\n";
                     }
 
 
@@ -123,30 +148,6 @@ namespace PatternLib
             if (System.Text.RegularExpressions.Regex.IsMatch(strBaseText, strRegExp)&& 
                  !(PatternMain.strmatch.Contains(strBaseText)))
             {
-                string strCriteria = "";
-                // Any other flag value leaves the prefix empty.
-                switch (nPatternFlag)
-                {
-                    case 1:
-                        strCriteria = "1";
-                        break;
-                    case 2:
-                        strCriteria = "2";
-                        break;
-                    case 3:
-                        strCriteria = "3";
-                        break;
-                    case 4:
-                        strCriteria = "4";
-                        break;
-                    case 5:
-                        strCriteria = "5";
-                        break;
-                    case 6:
-                        strCriteria = "6";
-                        break;
-                     
-                }
                 strBaseText.Replace("\n", "");
                 PatternMain.strmatch = PatternMain.strmatch + strCriteria + strBaseText + "\r\n";
             }

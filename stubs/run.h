@@ -1,0 +1,10 @@
+/* Starts a program with an argument list, not through a shell, for the OfficeTool and PDFLib
+ * stand-ins. */
+#ifndef RUN_H
+#define RUN_H
+
+/* Runs argv[0], found on PATH, with its output thrown away; returns its exit status, or -1 when
+ * it could not be started or did not exit by itself. */
+int run_program(char *const argv[]);
+
+#endif
