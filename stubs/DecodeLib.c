@@ -32,11 +32,11 @@ static int has_child(GsfInfile *infile, const char *name)
     return 1;
 }
 
-static int is_hwp(GsfInfile *ole)
+static int is_hwp(GsfInfile *container)
 {
     static const char signature[] = "HWP Document File";
     guint8 head[sizeof signature - 1];
-    GsfInput *header = gsf_infile_child_by_name(ole, "FileHeader");
+    GsfInput *header = gsf_infile_child_by_name(container, "FileHeader");
     int found;
 
     if (header == NULL)
@@ -47,39 +47,34 @@ static int is_hwp(GsfInfile *ole)
     return found;
 }
 
-static uint32_t ole_type(GsfInput *input)
+struct kind {
+    const char *child;
+    uint32_t type;
+};
+
+static const struct kind ole_kinds[] = {
+    { "WordDocument", DOCFILE }, { "PowerPoint Document", PPTFILE }, { "Workbook", XLSFILE },
+    { "Book", XLSFILE }, { NULL, 0 }
+};
+
+static const struct kind zip_kinds[] = {
+    { "word", DOCXFILE }, { "ppt", PPTXFILE }, { "xl", XLSXFILE }, { NULL, 0 }
+};
+
+/* The type of the first kind whose child the container holds, else HWP or another container. */
+static uint32_t container_type(GsfInfile *container, const struct kind *kinds)
 {
-    GsfInfile *ole = gsf_infile_msole_new(input, NULL);
     uint32_t type = OTHER_CONTAINER;
 
-    if (ole == NULL)
+    if (container == NULL)
         return type;
-    if (has_child(ole, "WordDocument"))
-        type = DOCFILE;
-    else if (has_child(ole, "PowerPoint Document"))
-        type = PPTFILE;
-    else if (has_child(ole, "Workbook") || has_child(ole, "Book"))
-        type = XLSFILE;
-    else if (is_hwp(ole))
+    for (; kinds->child != NULL && type == OTHER_CONTAINER; kinds++) {
+        if (has_child(container, kinds->child))
+            type = kinds->type;
+    }
+    if (type == OTHER_CONTAINER && is_hwp(container))
         type = HWPFILE;
-    g_object_unref(ole);
-    return type;
-}
-
-static uint32_t zip_type(GsfInput *input)
-{
-    GsfInfile *zip = gsf_infile_zip_new(input, NULL);
-    uint32_t type = OTHER_CONTAINER;
-
-    if (zip == NULL)
-        return type;
-    if (has_child(zip, "word"))
-        type = DOCXFILE;
-    else if (has_child(zip, "ppt"))
-        type = PPTXFILE;
-    else if (has_child(zip, "xl"))
-        type = XLSXFILE;
-    g_object_unref(zip);
+    g_object_unref(container);
     return type;
 }
 
@@ -108,7 +103,8 @@ uint32_t CheckFileType(intptr_t handle)
         fclose(file);
         return OTHER_CONTAINER;
     }
-    type = magic[0] == 'P' ? zip_type(input) : ole_type(input);
+    type = magic[0] == 'P' ? container_type(gsf_infile_zip_new(input, NULL), zip_kinds)
+                           : container_type(gsf_infile_msole_new(input, NULL), ole_kinds);
     g_object_unref(input);
     return type;
 }
