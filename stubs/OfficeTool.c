@@ -89,10 +89,9 @@ int OFFICE_Func03(char *inputPath, char *outputPath)
     {
         char *soffice[] = { "soffice", profile, "--headless", "--norestore", "--convert-to", "pdf",
                             "--outdir", outdir, inputPath, NULL };
-        char *pdftotext[] = { "pdftotext", "-enc", "UTF-8", pdf, outputPath, NULL };
 
         ok = run_program(soffice) == 0 && find_pdf(outdir, pdf, sizeof pdf)
-             && run_program(pdftotext) == 0;
+             && pdf_to_text(pdf, outputPath);
     }
     nftw(work, remove_entry, 16, FTW_DEPTH | FTW_PHYS);
     if (!ok)

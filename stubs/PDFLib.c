@@ -5,12 +5,8 @@
  */
 #include "run.h"
 
-#include <stddef.h>
-
 int PDFLIB_Func02(char *sourcePath, char *destinationPath, const char *configFilePath)
 {
-    char *argv[] = { "pdftotext", "-enc", "UTF-8", sourcePath, destinationPath, NULL };
-
     (void)configFilePath;
-    return run_program(argv) == 0;
+    return pdf_to_text(sourcePath, destinationPath);
 }

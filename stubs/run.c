@@ -1,7 +1,8 @@
-/* Starts a program for the OfficeTool and PDFLib stand-ins: see run.h. */
+/* Starts programs for the OfficeTool and PDFLib stand-ins: see run.h. */
 #include "run.h"
 
 #include <fcntl.h>
+#include <stddef.h>
 #include <sys/wait.h>
 #include <unistd.h>
 
@@ -22,4 +23,11 @@ int run_program(char *const argv[])
     if (pid < 0 || waitpid(pid, &status, 0) != pid || !WIFEXITED(status))
         return -1;
     return WEXITSTATUS(status);
+}
+
+int pdf_to_text(char *pdfPath, char *textPath)
+{
+    char *argv[] = { "pdftotext", "-enc", "UTF-8", pdfPath, textPath, NULL };
+
+    return run_program(argv) == 0;
 }

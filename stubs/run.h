@@ -7,4 +7,7 @@
  * it could not be started or did not exit by itself. */
 int run_program(char *const argv[]);
 
+/* Writes the text of a PDF to a UTF-8 file through poppler's pdftotext; returns 1 on success. */
+int pdf_to_text(char *pdfPath, char *textPath);
+
 #endif
