@@ -36,10 +36,12 @@ namespace PatternLib
 
             string strFinalText = ""; 
 
+            // A match starts at a region name, so other Hangul words before it on the line are not
+            // taken for the region.
             if (nStep == 0)
             {
                 System.Text.RegularExpressions.MatchCollection matches = 
-                    System.Text.RegularExpressions.Regex.Matches(strFileString, @"[가-헿]{2}.*?\d{2}.*?\d{6}.*?\d{2}");
+                    System.Text.RegularExpressions.Regex.Matches(strFileString, "(" + String.Join("|", strCity) + @").*?\d{2}.*?\d{6}.*?\d{2}");
               
             
                 foreach (System.Text.RegularExpressions.Match mat in matches)
@@ -69,7 +71,7 @@ namespace PatternLib
             else 
             {
                 System.Text.RegularExpressions.MatchCollection matches2 =
-                    System.Text.RegularExpressions.Regex.Matches(strFileString, @"[가-헿]{2}.?\d{2}.?\d{6}.?\d{2}");
+                    System.Text.RegularExpressions.Regex.Matches(strFileString, "(" + String.Join("|", strCity) + @").?\d{2}.?\d{6}.?\d{2}");
                  
                 foreach (System.Text.RegularExpressions.Match mat in matches2)
                 {

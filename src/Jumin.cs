@@ -16,31 +16,35 @@ namespace PatternLib
             UserPattern cUserPattern = new UserPattern(); 
 
             string strFinalText = "";
-            // Two scans: a lazy scan allowing any gap within a line, and one allowing at most one
-            // separator. A candidate can therefore be added twice.
+            // Two scans: a lazy scan allowing any gap within a line, used for step 0 alone, and one
+            // allowing at most one separator. With step 0 a candidate can therefore be added twice.
+            // [0-9] rather than \d, since Convert.ToInt32 below takes ASCII digits only.
             System.Text.RegularExpressions.MatchCollection matches = 
                 System.Text.RegularExpressions.Regex.Matches
-                (strFileString, @"\d{6}.*?\d{7}");
+                (strFileString, @"[0-9]{6}.*?[0-9]{7}");
 
             System.Text.RegularExpressions.MatchCollection matches2 =
                 System.Text.RegularExpressions.Regex.Matches
-                (strFileString, @"\d{6}.?\d{7}");
+                (strFileString, @"[0-9]{6}.?[0-9]{7}");
 
             string strTemp;
-            foreach (System.Text.RegularExpressions.Match mat in matches)
+            if (nStep == 0)
             {
-                if (mat.Length > 14)
+                foreach (System.Text.RegularExpressions.Match mat in matches)
                 {
-                    // Matches longer than 14 characters keep the first 6 and last 7 characters,
-                    // which are always the digit groups, and drop the gap.
-                    strTemp = mat.Value.Substring(0, 6) + mat.Value.Substring(mat.Value.Length - 7, 7);
-                    strTemp.Replace("\n", "");
-                    strFinalText = strFinalText + strTemp + "\r\n";
-                }
-                else
-                {
-                    mat.Value.Replace("\n", "");
-                    strFinalText = strFinalText + mat.Value + "\r\n";
+                    if (mat.Length > 14)
+                    {
+                        // Matches longer than 14 characters keep the first 6 and last 7 characters,
+                        // which are always the digit groups, and drop the gap.
+                        strTemp = mat.Value.Substring(0, 6) + mat.Value.Substring(mat.Value.Length - 7, 7);
+                        strTemp.Replace("\n", "");
+                        strFinalText = strFinalText + strTemp + "\r\n";
+                    }
+                    else
+                    {
+                        mat.Value.Replace("\n", "");
+                        strFinalText = strFinalText + mat.Value + "\r\n";
+                    }
                 }
             }
 

@@ -17,26 +17,31 @@ namespace PatternLib
             string strTmp = "";
             // The lazy .*? takes the shortest gap, so "123456 ab 1234567" gives one match. The dot
             // never crosses \n, so a number split over two lines is not found here.
-            MatchCollection matches1 = Regex.Matches(strFileString, @"\d{6}.*?\d{7}", RegexOptions.None); //6자리수 가운데 아무거나 0개 이상 7자리수 표현
-            // A number can also be in matches1, so it may be checked and reported twice.
-            MatchCollection matches2 = Regex.Matches(strFileString, @"\d{6}.?\d{7}"); //6자리수 가운데 아무거나 0~1개 7자리수 표현
+            // [0-9] rather than \d, since Convert.ToInt32 below takes ASCII digits only.
+            MatchCollection matches1 = Regex.Matches(strFileString, @"[0-9]{6}.*?[0-9]{7}", RegexOptions.None); //6자리수 가운데 아무거나 0개 이상 7자리수 표현
+            // matches1 is used for step 0 alone, and then a number can also be in it, so it may be
+            // checked twice. UserPatternFunc reports it once.
+            MatchCollection matches2 = Regex.Matches(strFileString, @"[0-9]{6}.?[0-9]{7}"); //6자리수 가운데 아무거나 0~1개 7자리수 표현
 
-            foreach (Match match in matches1)
+            if (nStep == 0)
             {
-                // A match longer than 14 is cut to its first six and last seven digits. A match of
-                // 13 or 14 is kept whole, and 14 means one character sits between the digit
-                // groups.
-                if (match.Length > 14)
+                foreach (Match match in matches1)
                 {
-                    string tmpValue = match.Value.Substring(0, 6) + match.Value.Substring(match.Value.Length - 7, 7);
-                    tmpValue.Replace("\n", "");
-                    strTmp = strTmp + tmpValue + "\r\n";
+                    // A match longer than 14 is cut to its first six and last seven digits. A match
+                    // of 13 or 14 is kept whole, and 14 means one character sits between the digit
+                    // groups.
+                    if (match.Length > 14)
+                    {
+                        string tmpValue = match.Value.Substring(0, 6) + match.Value.Substring(match.Value.Length - 7, 7);
+                        tmpValue.Replace("\n", "");
+                        strTmp = strTmp + tmpValue + "\r\n";
 
-                }
-                else
-                {
-                    match.Value.Replace("\n", "");
-                    strTmp = strTmp + match.Value + "\r\n";
+                    }
+                    else
+                    {
+                        match.Value.Replace("\n", "");
+                        strTmp = strTmp + match.Value + "\r\n";
+                    }
                 }
             }
 

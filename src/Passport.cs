@@ -182,10 +182,11 @@ namespace PatternLib
                     // numbers are kept in this shape.
                     if ((str2.Substring(0, 1) == "M") || (str2.Substring(0, 1) == "S"))
                     {
-                        // A 9-character entry is reported only when its first two characters are
-                        // not in the table. Longer entries, with one separator, are passed on
-                        // without that test.
-                        if (str2.Length == 9)
+                        // A 9-character entry that the letter-digit shape also holds is reported
+                        // here only when its first two characters are not in the table. Others,
+                        // rebuilt from a longer gap or with one separator, are passed on without
+                        // that test.
+                        if (str2.Length == 9 && Array.IndexOf(strResult3, str2) != -1)
                         {
                             sPassportType = str2.Substring(0, 2);
                             int TypeResult = -1;

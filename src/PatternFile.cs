@@ -118,6 +118,17 @@ namespace PatternLib
             }
         }
 
+        /// <summary>
+        /// The temporary text file beside the document: "<path>.txt", or a new unique name when a
+        /// file of that name is already there, so that no file of the user's is overwritten and
+        /// deleted.
+        /// </summary>
+        private static string TextFilePath(string strFilePath)
+        {
+            string strPath = strFilePath + ".txt";
+            return File.Exists(strPath) ? strFilePath + "." + Guid.NewGuid().ToString("N") + ".txt" : strPath;
+        }
+
         public int FileRead(string strFilePath, int nFileFlag, int nStep)
         {
             // Reset on each call, so a later call never deletes a file named by an earlier call.
@@ -139,9 +150,8 @@ namespace PatternLib
             {
                 try
                 {
-                    // The text is written next to the source as "<path>.txt", so the source folder
-                    // must be writable.
-                    strTempFilePath = strFilePath + ".txt";
+                    // The text is written next to the source, so the source folder must be writable.
+                    strTempFilePath = TextFilePath(strFilePath);
 
                     Byte[] by_inputpath = Encoding.Default.GetBytes(strFilePath);
                     Byte[] by_outputpath = Encoding.Default.GetBytes(strTempFilePath);
@@ -160,7 +170,7 @@ namespace PatternLib
             }
             else if (chktype == 0x0101 || chktype == 0x0102 || chktype == 0x0201 || chktype == 0x0202 || chktype == 0x0301 || chktype == 0x0302)
             {
-                strTempFilePath = strFilePath + ".txt";
+                strTempFilePath = TextFilePath(strFilePath);
 
                 Byte[] by_inputpath = new Byte[1024];
                 by_inputpath = Encoding.Default.GetBytes(strFilePath);
@@ -182,15 +192,16 @@ namespace PatternLib
             }
             else if (chktype == 0x0003)
             {
-                strTempFilePath = strFilePath + ".txt";
+                strTempFilePath = TextFilePath(strFilePath);
 
                 Byte[] by_inputpath = Encoding.Default.GetBytes(strFilePath);
                 Byte[] by_outputpath = Encoding.Default.GetBytes(strTempFilePath);
                 Byte[] by_pdfpath = Encoding.Default.GetBytes(pdfpath);
 
-                // The result is not checked, so a failed PDF conversion shows up only when the
-                // reader opens the output file.
-                PDFLIB_Func02(by_inputpath, by_outputpath, by_pdfpath);
+                if (PDFLIB_Func02(by_inputpath, by_outputpath, by_pdfpath) == false)
+                {
+                    return (int)Define.RETURN_ERROR.ERROR_CONVERT;
+                }
 
                 textDelete = 1;
 

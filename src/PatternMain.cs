@@ -42,9 +42,11 @@ namespace PatternLib
                 {
                     strTemp = "";
                     // The pattern may carry %uXXXX escapes. Each one is turned into the character
-                    // it codes, and the loop then skips the five characters after '%'.
-                    if ((strList[i] == '%' && strList[i + 1] == 'u') ||
-                        (strList[i] == '%' && strList[i + 1] == 'U'))
+                    // it codes, and the loop then skips the five characters after '%'. A '%' with
+                    // fewer than five characters after it is kept as it stands.
+                    if (i + 5 < strList.Length &&
+                        ((strList[i] == '%' && strList[i + 1] == 'u') ||
+                        (strList[i] == '%' && strList[i + 1] == 'U')))
                     {
                         strTemp += strList[i];
                         strTemp += strList[i + 1];
@@ -58,7 +60,9 @@ namespace PatternLib
 
                         // For example, "%u002C" becomes "002C", which is 0x2C, the character ','.
                         sep = (char)Convert.ToInt16(strTemp, 16);
-                        strandChar += sep;
+                        // A decoded '%' goes on as "%25", so the %XX pass below does not decode
+                        // it again.
+                        strandChar += sep == '%' ? "%25" : sep.ToString();
 
                         i = i + 5;
 

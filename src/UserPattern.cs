@@ -105,7 +105,7 @@ namespace PatternLib
                     if (System.Text.RegularExpressions.Regex.IsMatch(strBaseText, strRegExp)&&
                         !(PatternMain.strmatch.Contains( strBaseText)))
                     {
-                        strBaseText.Replace("\n", "");
+                        strBaseText = strBaseText.Replace("\n", "");
                         PatternMain.strmatch = PatternMain.strmatch + strCriteria + strBaseText + "\r\n";
                     }
 
@@ -148,7 +148,7 @@ namespace PatternLib
             if (System.Text.RegularExpressions.Regex.IsMatch(strBaseText, strRegExp)&& 
                  !(PatternMain.strmatch.Contains(strBaseText)))
             {
-                strBaseText.Replace("\n", "");
+                strBaseText = strBaseText.Replace("\n", "");
                 PatternMain.strmatch = PatternMain.strmatch + strCriteria + strBaseText + "\r\n";
             }
           

@@ -140,6 +140,11 @@ namespace PatternLib.Tests
 
             Assert.Equal(Found, Hits(path, "1*,,5*"));
             Assert.False(File.Exists(path + ".txt"));
+            // A file of the user's with the temporary text's name stays as it is.
+            File.WriteAllText(path + ".txt", "notes");
+            Assert.Equal(Found, Hits(path, "1*,,5*"));
+            Assert.Equal("notes", File.ReadAllText(path + ".txt"));
+            Assert.Equal(2, Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + "*").Length);
         }
     }
 }

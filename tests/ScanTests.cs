@@ -15,6 +15,10 @@ namespace PatternLib.Tests
                 "900101-5123450");
 
             Assert.Equal(new[] { "1900101-1234568", "18505052345674" }, Hits(path, "1*"));
+            // Step 1 allows one character between the groups, step 0 any gap.
+            string spaced = WriteText("900101 - 1234568");
+            Assert.Equal("", Scan(spaced, "1*", 1));
+            Assert.Equal(new[] { "19001011234568" }, Hits(spaced, "1*", 0));
         }
 
         [Fact]
@@ -23,6 +27,7 @@ namespace PatternLib.Tests
             string path = WriteText("900101-5123450", "9001015123465", "900101-5123451", "900101-1234568");
 
             Assert.Equal(new[] { "3900101-5123450", "39001015123465" }, Hits(path, "3*"));
+            Assert.Equal("", Scan(WriteText("900101 - 5123450"), "3*", 1));
         }
 
         [Fact]
@@ -31,6 +36,7 @@ namespace PatternLib.Tests
             string path = WriteText("JR1234567", "AB1234567", "M12345678", "S-12345678");
 
             Assert.Equal(new[] { "2JR1234567", "2S-12345678", "2M12345678" }, Hits(path, "2*"));
+            Assert.Equal(new[] { "2M87654321" }, Hits(WriteText("M - 87654321"), "2*", 0));
         }
 
         [Fact]
@@ -39,6 +45,8 @@ namespace PatternLib.Tests
             string path = WriteText("서울-12-345678-90", "평양-12-345678-90");
 
             Assert.Equal(new[] { "4서울-12-345678-90" }, Hits(path, "4*"));
+            // Other Hangul words before the region name are not taken for it.
+            Assert.Equal(new[] { "4서울 12-345678-90" }, Hits(WriteText("운전면허 서울 12-345678-90"), "4*", 0));
         }
 
         [Fact]
