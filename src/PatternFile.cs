@@ -47,8 +47,8 @@ namespace PatternLib
 
         public Boolean File_Init()
         {
-            // Both the library and the "HwpConv" export must resolve before FileRead handles type
-            // 0x0401, because that branch calls through this delegate.
+            // Both the library and the "HwpConv" export must resolve before FileRead handles an
+            // HWPFILE, because that branch calls through this delegate.
             hLib = LoadLibrary("HancomToText.dll");
             if (hLib == IntPtr.Zero)
             {
@@ -146,7 +146,7 @@ namespace PatternLib
             uint chktype = CheckFileType(filehandle);
             CloseHandle(filehandle);
 
-            if (chktype == 0x0401)
+            if (chktype == Define.HWPFILE)
             {
                 try
                 {
@@ -168,7 +168,7 @@ namespace PatternLib
                     return (int)Define.RETURN_ERROR.ERROR_CONVERT;
                 }
             }
-            else if (chktype == 0x0101 || chktype == 0x0102 || chktype == 0x0201 || chktype == 0x0202 || chktype == 0x0301 || chktype == 0x0302)
+            else if (chktype == Define.DOCFILE || chktype == Define.DOCXFILE || chktype == Define.PPTFILE || chktype == Define.PPTXFILE || chktype == Define.XLSFILE || chktype == Define.XLSXFILE)
             {
                 strTempFilePath = TextFilePath(strFilePath);
 
@@ -190,7 +190,7 @@ namespace PatternLib
                 textDelete = 1;
 
             }
-            else if (chktype == 0x0003)
+            else if (chktype == Define.PDFFILE)
             {
                 strTempFilePath = TextFilePath(strFilePath);
 
@@ -206,9 +206,9 @@ namespace PatternLib
                 textDelete = 1;
 
             }
-            else if (chktype == 0x0000)
+            else if (chktype == Define.TEXTFILE)
             {
-                // Type 0x0000 is read in place, and textDelete stays 0 so the source file is never
+                // A TEXTFILE is read in place, and textDelete stays 0 so the source file is never
                 // deleted.
                 strTempFilePath = strFilePath;
             }
