@@ -8,7 +8,7 @@ namespace PatternLib
         {
             // Tags every hit reported by UserPatternFunc during this scan as type 6. The flag is
             // static, so it must be set before any match is passed on.
-            UserPattern.nPatternFlag = 6;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_ACCOUNT;
 
             UserPattern cUserPattern = new UserPattern();
 

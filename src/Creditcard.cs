@@ -14,7 +14,7 @@ namespace PatternLib
         public void CreditcardPatternBase(string strFileString, int nStep)
         {
             // The flag is set before any line reaches UserPatternFunc.
-            UserPattern.nPatternFlag = 5;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_CREDITCARD;
             UserPattern objUserPattern = new UserPattern();
             // Flat list of pairs. Even indexes hold the first four digits and odd indexes hold the
             // next two digits, or "XX" for any. The length must stay even because the loop reads i

@@ -11,7 +11,7 @@ namespace PatternLib
         public void DrivePatternBase(string strFileString, int nStep)
         {
 
-            UserPattern.nPatternFlag = 4;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_DRIVE;
              
             UserPattern cUserPattern = new UserPattern();
 

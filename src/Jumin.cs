@@ -11,7 +11,7 @@ namespace PatternLib
         public void JuminPatternBase(string strFileString, int nStep)
         {
 
-            UserPattern.nPatternFlag = 1;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_JUMIN;
             
             UserPattern cUserPattern = new UserPattern(); 
 

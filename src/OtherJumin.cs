@@ -11,7 +11,7 @@ namespace PatternLib
     {
         public void OtherJuminPatternBase(string strFileString, int nStep)
         {
-            UserPattern.nPatternFlag = 3;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_OTHERJUMIN;
             UserPattern userpattern_method = new UserPattern(); // UserPattern 객체 생성
 
             string strTmp = "";

@@ -11,7 +11,7 @@ namespace PatternLib
     {
         public void PassportPatternBase(string strFileString, int nStep)
         {
-            UserPattern.nPatternFlag = 2;
+            UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_PASSPORT;
             UserPattern cUserPattern = new UserPattern();
 
             // Two-character prefixes that are checked without regard to case. The M, S and D

@@ -40,22 +40,22 @@ namespace PatternLib
             // Any other flag value leaves the prefix empty.
             switch (nPatternFlag)
             {
-                case 1:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_JUMIN:
                     strCriteria = "1";
                     break;
-                case 2:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_PASSPORT:
                     strCriteria = "2";
                     break;
-                case 3:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_OTHERJUMIN:
                     strCriteria = "3";
                     break;
-                case 4:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_DRIVE:
                     strCriteria = "4";
                     break;
-                case 5:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_CREDITCARD:
                     strCriteria = "5";
                     break;
-                case 6:
+                case (int)Define.FILE_PATTERN_FLAG.FLAG_ACCOUNT:
                     strCriteria = "6";
                     break;
                  
