@@ -13,8 +13,8 @@ namespace PatternLib
     class PatternFile
     {
         [UnmanagedFunctionPointerAttribute(CallingConvention.StdCall)]
-        private delegate Int32 _pDLL_HWP_Func01(Byte[] inputpath, Byte[] outputpath, Byte[] jalrotec);
-        private _pDLL_HWP_Func01 pDLL_HWP_Func01;
+        private delegate Int32 _pHwpConv(Byte[] inputpath, Byte[] outputpath, Byte[] jalrotec);
+        private _pHwpConv pHwpConv;
 
         [DllImport("kernel32.dll")]
         private static extern IntPtr LoadLibrary([MarshalAs(UnmanagedType.LPStr)]string lpLibFileName);
@@ -55,13 +55,10 @@ namespace PatternLib
                 return false;
             }
 
-            IntPtr procDLL_HWP_Func01 = GetProcAddress(hLib, "HwpConv");
-            pDLL_HWP_Func01 = (_pDLL_HWP_Func01)Marshal.GetDelegateForFunctionPointer(procDLL_HWP_Func01, typeof(_pDLL_HWP_Func01));
+            IntPtr procHwpConv = GetProcAddress(hLib, "HwpConv");
+            pHwpConv = (_pHwpConv)Marshal.GetDelegateForFunctionPointer(procHwpConv, typeof(_pHwpConv));
 
-            string var = "";
-
-            var = Environment.GetEnvironmentVariable("ProgramFiles");
-            pdfpath = var + "\\mivono\\uPrivacy\\pdf\\xpdfrc";
+            pdfpath = Environment.GetEnvironmentVariable("ProgramFiles") + "\\mivono\\uPrivacy\\pdf\\xpdfrc";
 
             return true;
         }
@@ -157,7 +154,7 @@ namespace PatternLib
                     Byte[] by_outputpath = Encoding.Default.GetBytes(strTempFilePath);
                     Byte[] by_pwd = Encoding.Default.GetBytes("jalrotec");
 
-                    int nResultValue = pDLL_HWP_Func01(by_inputpath, by_outputpath, by_pwd);
+                    pHwpConv(by_inputpath, by_outputpath, by_pwd);
 
                     // Set only after the converter returns, so a thrown conversion leaves nothing
                     // marked for deletion.
@@ -172,10 +169,8 @@ namespace PatternLib
             {
                 strTempFilePath = TextFilePath(strFilePath);
 
-                Byte[] by_inputpath = new Byte[1024];
-                by_inputpath = Encoding.Default.GetBytes(strFilePath);
-                Byte[] by_outputpath = new Byte[1024];
-                by_outputpath = Encoding.Default.GetBytes(strTempFilePath);
+                Byte[] by_inputpath = Encoding.Default.GetBytes(strFilePath);
+                Byte[] by_outputpath = Encoding.Default.GetBytes(strTempFilePath);
 
                 int nValue = OFFICE_Func03(by_inputpath, by_outputpath);
 
