@@ -32,10 +32,10 @@ namespace PatternLib
                     return Marshal.StringToBSTR("");
                 }
 
-                String strandChar = "";
+                String strDecoded = "";
                 String strTemp = "";
 
-                char sep;
+                char chDecoded;
                 char[] strList = strPattern.ToCharArray();
 
                 for (int i = 0; i < strList.Length; i++)
@@ -59,29 +59,29 @@ namespace PatternLib
                         strTemp = strTemp.Replace("%U", "");
 
                         // For example, "%u002C" becomes "002C", which is 0x2C, the character ','.
-                        sep = (char)Convert.ToInt16(strTemp, 16);
+                        chDecoded = (char)Convert.ToInt16(strTemp, 16);
                         // A decoded '%' goes on as "%25", so the %XX pass below does not decode
                         // it again.
-                        strandChar += sep == '%' ? "%25" : sep.ToString();
+                        strDecoded += chDecoded == '%' ? "%25" : chDecoded.ToString();
 
                         i = i + 5;
 
                     }
                     else
                     {
-                        strandChar += strList[i];
+                        strDecoded += strList[i];
                     }
                 }
 
                 // Plain %XX escapes are decoded only after the %u pass.
-                strandChar = Uri.UnescapeDataString(strandChar);
+                strDecoded = Uri.UnescapeDataString(strDecoded);
 
 
                 //단건검사
-                if (strandChar.Contains(",,") == false)
+                if (strDecoded.Contains(",,") == false)
                 {
 
-                    if (strandChar == "")
+                    if (strDecoded == "")
                     {
                         return Marshal.StringToBSTR("");
                     }
@@ -90,8 +90,8 @@ namespace PatternLib
 
                     // The first character must be a digit. Anything else throws, and the call
                     // returns "-1".
-                    nGflag = Convert.ToInt32(strandChar.Substring(0, 1));
-                    strUser = strandChar.Substring(1, strandChar.Length - 1);
+                    nGflag = Convert.ToInt32(strDecoded.Substring(0, 1));
+                    strUser = strDecoded.Substring(1, strDecoded.Length - 1);
 
                     //파일 초기화 작업
                     PatternFile pfile = new PatternFile();
@@ -120,8 +120,8 @@ namespace PatternLib
 
                     strmatch = "";
 
-                    string[] strSql = { ",," };
-                    string[] strlist = strandChar.Split(strSql, StringSplitOptions.None);
+                    string[] delimiter = { ",," };
+                    string[] strlist = strDecoded.Split(delimiter, StringSplitOptions.None);
 
                     PatternFile pfile = new PatternFile();
 
@@ -138,10 +138,8 @@ namespace PatternLib
                             // list. Any requests after it are ignored.
                             break;
                         }
-                        string clearstring = strStmt;
-
-                        nGflag = Convert.ToInt32(clearstring.Substring(0, 1));
-                        strUser = clearstring.Substring(1, clearstring.Length - 1);
+                        nGflag = Convert.ToInt32(strStmt.Substring(0, 1));
+                        strUser = strStmt.Substring(1, strStmt.Length - 1);
 
                         // The file is converted and deleted again for each request. Matches from
                         // all requests build up in strmatch.
