@@ -80,19 +80,19 @@ namespace PatternLib
                         }
                     }
 
-                    int num1 = Convert.ToInt32(str.Substring(0, 2));
-                    int num2 = Convert.ToInt32(str.Substring(2, 2));
-                    int num3 = Convert.ToInt32(str.Substring(4, 2));
+                    int nYear = Convert.ToInt32(str.Substring(0, 2));
+                    int nMonth = Convert.ToInt32(str.Substring(2, 2));
+                    int nDay = Convert.ToInt32(str.Substring(4, 2));
 
                     // The first six digits are read as YYMMDD: month 1 to 12 and day 1 to 31.
                     // Month length is not checked, so day 31 passes in any month.
-                    if (num1 < 0 || num1 > 99 || num2 < 1 || num2 > 12 || num3 < 1 || num3 > 31)
+                    if (nYear < 0 || nYear > 99 || nMonth < 1 || nMonth > 12 || nDay < 1 || nDay > 31)
                     { continue; }
 
-                    int jumin1 = SepArrInt[SepArrInt.Length - 7];
+                    int nSex = SepArrInt[SepArrInt.Length - 7];
                     // Only these values are accepted in the first digit of the second group.
-                    if ((jumin1 == 0) || (jumin1 == 1) || (jumin1 == 2) || (jumin1 == 3) || (jumin1 == 4)
-                        || (jumin1 == 9))
+                    if ((nSex == 0) || (nSex == 1) || (nSex == 2) || (nSex == 3) || (nSex == 4)
+                        || (nSex == 9))
                     {
                         // Weights are 2 to 9, then 2 to 5. The check digit is (11 - sum % 11) %
                         // 10. For example, a sum of 100 gives 100 % 11 = 1, then 11 - 1 = 10, then
@@ -132,17 +132,17 @@ namespace PatternLib
                         SepArrInt[ti] = Convert.ToInt32(SepArr[ti]);
                     }
                      
-                    int num1 = Convert.ToInt32(str.Substring(0, 2));
-                    int num2 = Convert.ToInt32(str.Substring(2, 2));
-                    int num3 = Convert.ToInt32(str.Substring(4, 2));
+                    int nYear = Convert.ToInt32(str.Substring(0, 2));
+                    int nMonth = Convert.ToInt32(str.Substring(2, 2));
+                    int nDay = Convert.ToInt32(str.Substring(4, 2));
 
-                    if (num1 < 0 || num1 > 99 || num2 < 1 || num2 > 12 || num3 < 1 || num3 > 31)
+                    if (nYear < 0 || nYear > 99 || nMonth < 1 || nMonth > 12 || nDay < 1 || nDay > 31)
                     { continue; }
 
                     
-                    int jumin1 = SepArrInt[6];  
-                    if ((jumin1 == 0) || (jumin1 == 1) || (jumin1 == 2) || (jumin1 == 3) || (jumin1 == 4)
-                        || (jumin1 == 9))
+                    int nSex = SepArrInt[6];  
+                    if ((nSex == 0) || (nSex == 1) || (nSex == 2) || (nSex == 3) || (nSex == 4)
+                        || (nSex == 9))
                     {
                         if (SepArrInt[12] == (( 11 - ( ( SepArrInt[0] * 2 +
                             SepArrInt[1] * 3 +

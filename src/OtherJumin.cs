@@ -12,7 +12,7 @@ namespace PatternLib
         public void OtherJuminPatternBase(string strFileString, int nStep)
         {
             UserPattern.nPatternFlag = (int)Define.FILE_PATTERN_FLAG.FLAG_OTHERJUMIN;
-            UserPattern userpattern_method = new UserPattern(); // UserPattern 객체 생성
+            UserPattern cUserPattern = new UserPattern(); // UserPattern 객체 생성
 
             string strTmp = "";
             // The lazy .*? takes the shortest gap, so "123456 ab 1234567" gives one match. The dot
@@ -76,14 +76,14 @@ namespace PatternLib
                     }
                     // The day is only bounded to 1..31, not by month, and any two-digit year
                     // passes.
-                    int strInt1 = Convert.ToInt32(strJumin.Substring(0, 2));
-                    int strInt2 = Convert.ToInt32(strJumin.Substring(2, 2));
-                    int strInt3 = Convert.ToInt32(strJumin.Substring(4, 2));
+                    int nYear = Convert.ToInt32(strJumin.Substring(0, 2));
+                    int nMonth = Convert.ToInt32(strJumin.Substring(2, 2));
+                    int nDay = Convert.ToInt32(strJumin.Substring(4, 2));
 
                     //생년월일 체크
-                    if (strInt1 >= 0 && strInt1 <= 99 && //년
-                        strInt2 >= 1 && strInt2 <= 12 && //월
-                        strInt3 >= 1 && strInt3 <= 31) //일
+                    if (nYear >= 0 && nYear <= 99 && //년
+                        nMonth >= 1 && nMonth <= 12 && //월
+                        nDay >= 1 && nDay <= 31) //일
                     {
                         //전체 자리수의 14개 7번째 이상일 경우 (성별 체크)
                         int nSex = intArray[intArray.Length - 7];
@@ -103,7 +103,7 @@ namespace PatternLib
                             if (intArray[intArray.Length - 1] == nTemp)
                             {
                                 // 개인정보로 판단되면 UserPattern 클래스에 넘겨주어 최종 UserPattern에서 탐지시킴
-                                userpattern_method.UserPatternFunc(strJumin);
+                                cUserPattern.UserPatternFunc(strJumin);
                             }
                         }
                     }
@@ -122,14 +122,14 @@ namespace PatternLib
                     {
                         intArray[i] = Convert.ToInt32(tmpArray[i]);
                     }
-                    int strInt1 = Convert.ToInt32(strJumin.Substring(0, 2));
-                    int strInt2 = Convert.ToInt32(strJumin.Substring(2, 2));
-                    int strInt3 = Convert.ToInt32(strJumin.Substring(4, 2));
+                    int nYear = Convert.ToInt32(strJumin.Substring(0, 2));
+                    int nMonth = Convert.ToInt32(strJumin.Substring(2, 2));
+                    int nDay = Convert.ToInt32(strJumin.Substring(4, 2));
 
                     //생년월일 체크
-                    if (strInt1 >= 0 && strInt1 <= 99 && //년
-                        strInt2 >= 1 && strInt2 <= 12 && //월
-                        strInt3 >= 1 && strInt3 <= 31) //일
+                    if (nYear >= 0 && nYear <= 99 && //년
+                        nMonth >= 1 && nMonth <= 12 && //월
+                        nDay >= 1 && nDay <= 31) //일
                     {
                         int nSex = intArray[6];
                         if (nSex == 5 || nSex == 6 || nSex == 7 || nSex == 8)
@@ -138,7 +138,7 @@ namespace PatternLib
                                                 + intArray[7] * 9 + intArray[8] * 2 + intArray[9] * 3 + intArray[10] * 4 + intArray[11] * 5) % 11) % 10;
                             if (intArray[12] == nTemp)
                             {
-                                userpattern_method.UserPatternFunc(strJumin);
+                                cUserPattern.UserPatternFunc(strJumin);
                             }
                         }
                     }
