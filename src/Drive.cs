@@ -106,14 +106,14 @@ namespace PatternLib
                 // 12 is the length of the unseparated form.
                 if (str.Length >= 12)
                 {
-                    string sPledge = str.Substring(0, 2); 
-                    int pledge = -1;
+                    string sCity = str.Substring(0, 2); 
+                    int nIndex = -1;
                     for (int k = 0; k < strCity.Length; k++)
                     {
                         // Every name in strCity is two characters long, so a hit from IndexOf
                         // means the prefix is exactly one of these regions.
-                        pledge = strCity[k].IndexOf(sPledge);
-                        if (pledge != -1)
+                        nIndex = strCity[k].IndexOf(sCity);
+                        if (nIndex != -1)
                         {
                             cUserPattern.UserPatternFunc(str);
                             break;
