@@ -614,41 +614,36 @@ namespace PatternLib
             {
                 if (strFilter != "")
                 {
-                    string string16 = "";
-                    string strFirstEightNumbers = "";
-                    string strLastEightNumbers = "";
                     string strFirstFourNumbers = "";
-                    string16 = strFilter;
+                    string strSecondFourNumbers = "";
+                    string strFirstNumber = "";
                     int nCount = 0;
                     // Every non-empty line comes from a match with four four-digit runs, so both
                     // values below always get at least four digits. The Substring calls that
                     // follow cannot run past the end.
-                    MatchCollection matchesFirstEightNumbers = Regex.Matches(string16, @"\d{4}");
-                    foreach (Match matchCardNumbers in matchesFirstEightNumbers)
+                    MatchCollection matchesFourNumbers = Regex.Matches(strFilter, @"\d{4}");
+                    foreach (Match matchCardNumbers in matchesFourNumbers)
                     {
-                        // The first variable takes the first four-digit run and the second takes
-                        // the next one. The names say eight, but each holds four digits.
-                        if (nCount == 0) strFirstEightNumbers = matchCardNumbers.Value; else strLastEightNumbers = matchCardNumbers.Value;
+                        if (nCount == 0) strFirstFourNumbers = matchCardNumbers.Value; else strSecondFourNumbers = matchCardNumbers.Value;
                         nCount++;
                         if (nCount == 2) break;
                     }
-                    // This is only the first digit, whatever the name suggests. Lines starting
-                    // with any digit not listed below are never checked against the table, so the
-                    // list must hold every first digit the table has.
-                    strFirstFourNumbers = strFirstEightNumbers.Substring(0, 1);
-                    if (strFirstFourNumbers == "1" || strFirstFourNumbers == "2" || strFirstFourNumbers == "3" || strFirstFourNumbers == "4" || strFirstFourNumbers == "5" || strFirstFourNumbers == "6" || strFirstFourNumbers == "9")
+                    // Lines starting with any digit not listed below are never checked against the
+                    // table, so the list must hold every first digit the table has.
+                    strFirstNumber = strFirstFourNumbers.Substring(0, 1);
+                    if (strFirstNumber == "1" || strFirstNumber == "2" || strFirstNumber == "3" || strFirstNumber == "4" || strFirstNumber == "5" || strFirstNumber == "6" || strFirstNumber == "9")
                     {
                         for (int i = 0; i < (arrLimit.Length); i = i + 2)
                         {
                             // Both sides are four characters, so this containment test holds only
                             // for an exact match of the first four digits. For example, "4579 9312
                             // ..." hits the row "4579", "93".
-                            if (arrLimit[i].IndexOf(strFirstEightNumbers) != -1)
+                            if (arrLimit[i].IndexOf(strFirstFourNumbers) != -1)
                             {
                                 // "XX" accepts any next two digits. Otherwise the first two digits
                                 // of the second four-digit run must equal the row's two-digit
                                 // value.
-                                if ((arrLimit[i + 1].IndexOf(strLastEightNumbers.Substring(0, 2)) != -1) || (arrLimit[i + 1] == "XX"))
+                                if ((arrLimit[i + 1].IndexOf(strSecondFourNumbers.Substring(0, 2)) != -1) || (arrLimit[i + 1] == "XX"))
                                 {
                                     // The break stops the row loop after the first hit. A line
                                     // whose prefix fits several rows, such as "3563" with "XX" and
