@@ -121,7 +121,7 @@ namespace PatternLib
                     strmatch = "";
 
                     string[] delimiter = { ",," };
-                    string[] strlist = strDecoded.Split(delimiter, StringSplitOptions.None);
+                    string[] strRequests = strDecoded.Split(delimiter, StringSplitOptions.None);
 
                     PatternFile pfile = new PatternFile();
 
@@ -130,16 +130,16 @@ namespace PatternLib
                         return Marshal.StringToBSTR("-4");
                     }
 
-                    foreach (string strStmt in strlist)
+                    foreach (string strRequest in strRequests)
                     {
-                        if (strStmt == "")
+                        if (strRequest == "")
                         {
                             // An empty request, such as the one after a trailing ",,", ends the
                             // list. Any requests after it are ignored.
                             break;
                         }
-                        nGflag = Convert.ToInt32(strStmt.Substring(0, 1));
-                        strUser = strStmt.Substring(1, strStmt.Length - 1);
+                        nGflag = Convert.ToInt32(strRequest.Substring(0, 1));
+                        strUser = strRequest.Substring(1, strRequest.Length - 1);
 
                         // The file is converted and deleted again for each request. Matches from
                         // all requests build up in strmatch.
